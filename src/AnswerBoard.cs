@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Data;
-using UserStatics;
-using UTIL.LHLibrary;
-using JsonFx.Json;
 using System;
 
 public class AnswerBoard : BMRecycler

@@ -1,8 +1,6 @@
-using SoundBank;
 using UnityEngine;
 using Holoville.HOTween;
 using PriveLio.Context;
-using wordcookiescross;
 using System.Collections.Generic;
 using TMPro;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Data = DataBuilder.Data;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using System;

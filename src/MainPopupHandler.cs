@@ -4,7 +4,6 @@ using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using System;
 using UnityEngine;
-using Data = DataBuilder.Data;
 
 // 메인 팝업 명령어 정의.
 public class MainPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupAnimation
