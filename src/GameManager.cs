@@ -196,10 +196,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		{
 			shuffle.Insert(0, letterPlateList[i].SetPositionWithAnimation());
 		}
-		// At 0.3 s the list is reordered in place: each index i swaps with a random index from i
+		// The list is reordered in place first: each index i swaps with a random index from i
 		// to the last (integer Random.Range excludes the upper bound), so every order is equally
 		// likely.
-		shuffle.InsertCallback(0.3f, () => 
 										{
 											for(int i = 0 ; i < letterPlateList.Count ; i++)
 											{
@@ -208,10 +207,10 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 												letterPlateList[i] = letterPlateList[random];
 												letterPlateList[random] = temp;
 											}
-										});
+										}
 		
 		// Angles are 360/n apart, e.g. 8 plates sit at 0, 45, 90 … 315 degrees; these tweens are
-		// built from the list order at this point, before the 0.3 s callback runs.
+		// built from the new order, so each plate goes to the place of its new index.
 		float rad = 360f / letterPlateList.Count;
 		for(int i = 0; i < letterPlateList.Count; i++)
 		{

@@ -117,8 +117,8 @@ public class PackagePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopu
                 {
                     bundleWidgetList[currentBundleIndex - 1].SetCollection(true);
 
-                    // After the last bundle there is nothing further to scroll to, so only
-                    // scrolling is turned back on.
+                    // After the last bundle there is nothing further to scroll to, so scrolling
+                    // and input are turned back on at once.
                     if (currentBundleIndex < bundleWidgetList.Count)
                     {
                         bundleWidgetPosY = bundleWidgetList[currentBundleIndex].transform.localPosition.y;
@@ -128,14 +128,13 @@ public class PackagePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopu
                             .OnComplete(()=>
                             {
                                 scrollArea.enabled = true;
-                                // isDoneClearBundle only turns true on this branch; after the last
-                                // bundle it stays false until the list is rebuilt.
                                 isDoneClearBundle = true;
                             }));
                     }
                     else
                     {
                         scrollArea.enabled = true;
+                        isDoneClearBundle = true;
                     }
                 });
             });

@@ -115,7 +115,7 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay {
 	/// <summary>
 	/// Positive counts gain coins and negative counts spend them; zero just refreshes the label.
 	/// </summary>
-	public static void OnUpdateCoin (int _count, string where)
+	public static void OnUpdateCoin (int _count = 0, string where = null)
 	{
 		if (_count > 0)
 		{

@@ -360,10 +360,11 @@ public class TutorialPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 				}
 
 				moveWordList.Add(step.answerList[step.boardIndexs[i]]);
+				if(isInit)	{ bound = GetRenderBound(step.answerList[step.boardIndexs[i]].gameObject); isInit = false; }
+				else		bound.Encapsulate(GetRenderBound(step.answerList[step.boardIndexs[i]].gameObject));
 			}
 
-			// bound is never filled from the words, so the mask size comes only from this 0.1
-			// expansion around the origin.
+			// The mask covers the highlighted words with a 0.1 margin.
 			bound.Expand(new Vector3(0.1f, 0.1f, 0.1f));
 
 			rectMask.transform.localPosition = new Vector3(bound.center.x, bound.center.y, rectMask.transform.localPosition.z);

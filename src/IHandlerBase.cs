@@ -1,0 +1,7 @@
+/*
+ * Every popup and overlay handler.
+ */
+public interface IHandlerBase
+{
+	void DoDataExchange();
+}

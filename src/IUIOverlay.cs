@@ -1,0 +1,8 @@
+/*
+ * The overlay that stays above every screen; PlaySceneHandler enters it again on each screen switch.
+ */
+public interface IUIOverlay
+{
+	void OnEnterUIOveray(object param);
+	void OnLeaveUIOveray();
+}
