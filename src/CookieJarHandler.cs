@@ -1,7 +1,7 @@
 /*
- * The cookie jar beside the play board. Every level past the first pack has one: there the
- * level's extra words are loaded and go to the jar. The jar shows full once the jar popup's goal
- * is met, and shakes when an extra word drops in.
+ * The cookie jar beside the play board. Every level but the very first (the first tutorial's)
+ * has one: there the level's extra words are loaded and go to the jar. The jar shows full once
+ * the jar popup's goal is met, and shakes when an extra word drops in.
  */
 using UnityEngine;
 using Holoville.HOTween;
@@ -10,10 +10,6 @@ public class CookieJarHandler : MonoBehaviour
 {
 	#region Inspector
 	[SerializeField] private tk2dSprite jar;
-	#endregion
-	#region Private Variable
-	// The first pack (the first tutorial's) teaches the board alone; jars start with the next pack.
-	private const int FIRST_JAR_PACK = 1;
 	#endregion
 	#region Public Property
 	public bool HasCookieJar { get; private set; }
@@ -27,7 +23,8 @@ public class CookieJarHandler : MonoBehaviour
 	#region Public Function
 	public void SetCookieJar(Data.Level level)
 	{
-		HasCookieJar = level.packIndex >= FIRST_JAR_PACK;
+		// The first level teaches the swipe alone; the jar comes with the second.
+		HasCookieJar = level.packIndex > 0 || level.levelIndex > 0;
 	}
 
 	public void ShowSetCookieJarImage()

@@ -53,8 +53,8 @@ public class PlaySceneHandler : MonoBehaviour
 		AddPopup<ExtraWordPopupHandler>(scene);
 		AddPopup<ExtraWordListPopupHandler>(scene);
 		AddPopup<HowToPlayMenuPopupHandler>(scene);
-		AddPopup<HowToPlayPopupHandler>(scene);
-		AddPopup<HowToExtraWordPopupHandler>(scene);
+		AddPages(AddPopup<HowToPlayPopupHandler>(scene), 4);
+		AddPages(AddPopup<HowToExtraWordPopupHandler>(scene), 2);
 
 		GameObject gameManager = new GameObject("GameManager");
 		gameManager.transform.SetParent(play.transform);
@@ -76,6 +76,18 @@ public class PlaySceneHandler : MonoBehaviour
 		popup.SetActive(false);
 		popup.AddComponent<T>();
 		return popup;
+	}
+
+	/// <summary>
+	/// The guide's pages under its pager, blank since their art is not here.
+	/// </summary>
+	private static void AddPages(GameObject popup, int count)
+	{
+		Transform pager = popup.transform.Find("scrollPage");
+		for(int i = 0; i < count; i++)
+		{
+			new GameObject("page" + i).transform.SetParent(pager, false);
+		}
 	}
 
 	private static void EnterOverlay()

@@ -19,10 +19,7 @@ namespace Holoville.HOTween.Core
 		// Makes it ready to play again from its start, for a looping sequence.
 		internal abstract void Rewind();
 
-		internal virtual void Complete()
-		{
-			Goto(float.MaxValue);
-		}
+		internal virtual void Complete() => Goto(float.MaxValue);
 	}
 
 	public static class TweenDelegate

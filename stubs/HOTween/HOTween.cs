@@ -52,15 +52,8 @@ namespace Holoville.HOTween
 			running.RemoveAll(item => item.done);
 		}
 
-		internal static void Add(ABSequentiable item)
-		{
-			running.Add(item);
-		}
-
-		internal static void Remove(ABSequentiable item)
-		{
-			running.Remove(item);
-		}
+		internal static void Add(ABSequentiable item) { running.Add(item); }
+		internal static void Remove(ABSequentiable item) { running.Remove(item); }
 
 		// Callbacks may start, complete or kill tweens, so the update walks a copy.
 		static void Update(float dt)

@@ -37,10 +37,6 @@ namespace Holoville.HOTween.Plugins
 			Vector3[] p = new Vector3[points.Length + 1];
 			p[0] = start;
 			Array.Copy(points, 0, p, 1, points.Length);
-			if(p.Length == 1)
-			{
-				return start;
-			}
 			float[] lengths = new float[p.Length - 1];
 			float total = 0f;
 			for(int i = 0; i < lengths.Length; i++)

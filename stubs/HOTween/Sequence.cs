@@ -58,11 +58,7 @@ namespace Holoville.HOTween
 
 		internal override void Goto(float time)
 		{
-			if(done)
-			{
-				return;
-			}
-			if(!started)
+			if(!started && !done)
 			{
 				started = true;
 				onStart?.Invoke();
