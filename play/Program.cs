@@ -72,8 +72,9 @@ public static class Program
 		Type type = info.GetParameters().Length > 0 ? info.GetParameters()[0].ParameterType : null;
 		if(type == typeof(tk2dUIItem))
 		{
-			Transform child = target.transform.Find(item);
-			param = child != null ? child.GetComponent<tk2dUIItem>() : new GameObject(item) { transform = { parent = target.transform } }.AddComponent<tk2dUIItem>();
+			string name = item ?? method;
+			Transform child = target.transform.Find(name);
+			param = child != null ? child.GetComponent<tk2dUIItem>() : new GameObject(name) { transform = { parent = target.transform } }.AddComponent<tk2dUIItem>();
 		}
 		else if(type == typeof(tk2dUIToggleButtonGroup))
 		{
