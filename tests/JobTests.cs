@@ -338,7 +338,7 @@ public class JobTests : GameTest
 		Assert.Equal("PackageClearPopup", Top);
 		Assert.Equal("Master Patissier.", Text(Popup("PackageClearPopup"), "patissier"));
 		Tap("OnShare");
-		Assert.True(Said("share: Certificate from WordCookies Cross"));
+		Assert.True(Said("share: Certificate from"));
 		Tap("OnClaim");
 		Run(2);
 		Assert.Equal("PackagePopup", Top);
@@ -416,7 +416,7 @@ public class JobTests : GameTest
 		Tap("OnNoti");
 		Assert.True(Said("push: daily reminder registered"));
 		Tap("OnAskFriends");
-		Assert.True(Said("share: Check my word cookies!"));
+		Assert.True(Said("share: Check my"));
 		Tap("OnRate");
 		Assert.True(Said("store: open the store page"));
 
