@@ -35,16 +35,9 @@ public class LevelWidget : BMRecycler
 		bg.spriteName = string.Format("{0}_level_{1}", (Theme.KIND)Singleton<ThemeHandler>.Instance.GetThemeIndex(), state);
 	}
 
-	/// <summary>
-	/// Hides the row while it is out of the camera's view, so the slide-out only moves what is seen;
-	/// the pool shows it again on reuse.
-	/// </summary>
 	public void CheckViewOnCamera()
 	{
-		Bounds bnd = Scene.GetRenderBound(gameObject);
-		Rect view = cam.GetComponent<tk2dCamera>().ScreenExtents;
-		float bottom = cam.transform.position.y + view.y;
-		gameObject.SetActive(bnd.center.y + bnd.extents.y > bottom && bnd.center.y - bnd.extents.y < bottom + view.height);
+		HideOutOfView(cam);
 	}
 
 	void OnClick()

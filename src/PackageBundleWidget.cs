@@ -88,16 +88,9 @@ public class PackageBundleWidget : BMRecycler
 		return cam.WorldToScreenPoint(img_collection.transform.position);
 	}
 
-	/// <summary>
-	/// Hides the bundle while it is out of the camera's view, so the slide-out only moves what is
-	/// seen; the pool shows it again on reuse.
-	/// </summary>
 	public void CheckViewOnCamera()
 	{
-		Bounds bnd = Scene.GetRenderBound(gameObject);
-		Rect view = cam.GetComponent<tk2dCamera>().ScreenExtents;
-		float bottom = cam.transform.position.y + view.y;
-		gameObject.SetActive(bnd.center.y + bnd.extents.y > bottom && bnd.center.y - bnd.extents.y < bottom + view.height);
+		HideOutOfView(cam);
 	}
 
 	// Packs past the saved progress are locked.
