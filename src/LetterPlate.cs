@@ -74,7 +74,7 @@ public class LetterPlate : BMRecycler
 
 	public void ChangeTheme()
 	{
-		// Sprite names are built from the theme like InputWord's, e.g. "K_plate" and "K_a".
+		// Sprite names are built from the theme like InputWord's, e.g. "Cookie_plate" and "Cookie_a".
 		Theme.KIND kind = (Theme.KIND)Singleton<ThemeHandler>.Instance.GetThemeIndex();
 		bg.spriteName = string.Format("{0}_plate", kind);
 		img_word.spriteName = string.Format("{0}_{1}", kind, Word.ToLower());
