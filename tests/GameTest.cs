@@ -95,6 +95,16 @@ public abstract class GameTest : IDisposable
 		Run(1.2f);
 	}
 
+	/// <summary>
+	/// From a level, quits through the settings to its pack's level list.
+	/// </summary>
+	protected void QuitToLevelList()
+	{
+		Tap("OnSetting");
+		Tap("OnQuit");
+		Run(1.2f);
+	}
+
 	protected void Run(float seconds)
 	{
 		EngineLoop.Run(seconds);

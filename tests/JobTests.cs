@@ -295,9 +295,7 @@ public class JobTests : GameTest
 		SkipTutorials();
 		Start();
 		Play(1, 0);
-		Tap("OnSetting");
-		Tap("OnQuit");
-		Run(1.2f);
+		QuitToLevelList();
 		Assert.Equal("RatePopup", Top);
 		Back();
 		Back();
@@ -450,9 +448,7 @@ public class JobTests : GameTest
 		Run(1.2f);
 		Assert.Equal("MainPopup", Top);
 		Play(0, 1);
-		Tap("OnSetting");
-		Tap("OnQuit");
-		Run(1.2f);
+		QuitToLevelList();
 		Assert.Equal("LevelPopup", Top);
 	}
 
@@ -510,9 +506,7 @@ public class JobTests : GameTest
 		SkipTutorials();
 		Start();
 		Play(1, 0);
-		Tap("OnSetting");
-		Tap("OnQuit");
-		Run(1.2f);
+		QuitToLevelList();
 		Assert.Equal("RatePopup", Top);
 		Tap("OnNotReally");
 		Assert.True(Shows(Popup("RatePopup"), "feedback0"));

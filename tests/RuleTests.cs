@@ -44,9 +44,7 @@ public class RuleTests : GameTest
 		Start();
 		Play(0, 1);
 		Swipe("ART");
-		Tap("OnSetting");
-		Tap("OnQuit");
-		Run(1.2f);
+		QuitToLevelList();
 		Level(1);
 		Assert.Equal("  _|___|  _", Cells());
 		Swipe("WHO");
@@ -66,9 +64,7 @@ public class RuleTests : GameTest
 		PlayerPrefs.SetInt(RatePopupHandler.OPEN_RATE, 1);
 		Start();
 		Play(1, 0);
-		Tap("OnSetting");
-		Tap("OnQuit");
-		Run(1.2f);
+		QuitToLevelList();
 		Back();
 		Run(1);
 		Pack(0);
