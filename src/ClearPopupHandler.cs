@@ -826,7 +826,7 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupA
 		// Navigation triggered by escape is silent. OnEnterPopup turns the click sound back on.
 		isClickSound = false;
 
-		if(nextState == NEXTSTATE.NEXTPACK)
+		if(nextState == NEXTSTATE.NEXTPACK && isFirstPackClear)
 		{
 			tk2dUIItem validButton = null;
 
@@ -854,8 +854,8 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupA
 		}
 		else
 		{
-			// Outside the pack-complete state, escape goes to the level list, not to the next
-			// level.
+			// Outside a first pack clear, escape goes to the level list, not to the next level,
+			// and pays no pack reward.
 			GoToLevel();
 		}
 	}

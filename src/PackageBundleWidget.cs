@@ -53,8 +53,10 @@ public class PackageBundleWidget : BMRecycler
 		title.text = name;
 		desc.text = _desc;
 		desc.transform.localPosition = new Vector3(0f, -0.8f, 0f);
-		// The collectible's sprite is named like the bundle, in lower case, as on its certificate.
+		// The collectible's sprite is named like the bundle, in lower case, as on its certificate;
+		// hidden until the list shows it.
 		img_collection.spriteName = name.ToLower();
+		img_collection.gameObject.SetActive(false);
 		img_collection.transform.localPosition = new Vector3(3.5f, 0f, -0.1f);
 
 		for (int i = 0; i < packNames.Length; i++)

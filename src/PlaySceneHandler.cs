@@ -108,7 +108,8 @@ public class PlaySceneHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs the closing screen's leave animation first, then switches as PopupCloseAndShow.
+	/// Runs the closing screen's leave animation first, the overlay locked, then switches as
+	/// PopupCloseAndShow.
 	/// </summary>
 	public static void PopupCloseWithAnimationAndShow(string close, string show, object param = null)
 	{
@@ -118,6 +119,7 @@ public class PlaySceneHandler : MonoBehaviour
 			PopupCloseAndShow(close, show, param);
 			return;
 		}
+		PlayOverlayHandler.ButtonLock = true;
 		animation.OnLeavePopupAnimation(() => PopupCloseAndShow(close, show, param));
 	}
 

@@ -20,11 +20,11 @@ public class QuitPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
     /// <summary>
     /// Finds the bundle holding currentPackIndex the same way as the package popups; past the last
-    /// level bundle stays empty, so the title is " Patissier!".
+    /// level the player is named after the last bundle.
     /// </summary>
     public void OnEnterPopup(object param) {
         int last = 0;
-        string bundle = string.Empty;
+        string bundle = DataContainer<Data.Root>.Data.packBundle.bundlenames[DataContainer<Data.Root>.Data.packBundle.bundlenames.Length - 1];
         for (int i1 = 0; i1 < DataContainer<Data.Root>.Data.packBundle.bundlecount.Length; ++i1)
         {
             last += DataContainer<Data.Root>.Data.packBundle.bundlecount[i1];

@@ -129,8 +129,9 @@ public class SettingPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         }
         else
         {
-            // Logs the name of the player's current pack when notifications are turned off.
-            DWATTHelper.logEvent("NOTI_OFF", new object[] { DataContainer<Data.Root>.Data.packs[((ContextHolder<Data.SaveData.Record>)DataContainer<Data.Root>.Data.gameData).record.currentPackIndex].name });
+            // Logs the name of the player's current pack, the last one once every pack is cleared,
+            // when notifications are turned off.
+            DWATTHelper.logEvent("NOTI_OFF", new object[] { DataContainer<Data.Root>.Data.packs[Mathf.Min(((ContextHolder<Data.SaveData.Record>)DataContainer<Data.Root>.Data.gameData).record.currentPackIndex, DataContainer<Data.Root>.Data.packs.Length - 1)].name });
             LocalPushNotification.RemoveAllPush();
         }
     }

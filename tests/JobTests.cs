@@ -409,6 +409,7 @@ public class JobTests : GameTest
 		Tap("OnSound");
 		Tap("OnBGM");
 		Assert.True(Said("sound: music stopped"));
+		Progress(Root.packs.Length, 0);
 		Tap("OnNoti");
 		Assert.True(Said("push: all reminders removed"));
 		Tap("OnNoti");
@@ -529,13 +530,14 @@ public class JobTests : GameTest
 	public void Job19_QuitDialogNamesTheBundleAndEndsTheGame()
 	{
 		Start();
-		Progress(2, 0);
 		Back();
 		Assert.Equal("QuitPopup", Top);
-		Assert.Equal("Master Patissier!", Text(Popup("QuitPopup"), "title"));
+		Assert.Equal("Apprentice Patissier!", Text(Popup("QuitPopup"), "title"));
 		Tap("OnStay");
 		Assert.Equal("MainPopup", Top);
+		Progress(Root.packs.Length, 0);
 		Back();
+		Assert.Equal("Master Patissier!", Text(Popup("QuitPopup"), "title"));
 		Tap("OnQuit");
 		Assert.True(EngineLoop.QuitRequested);
 	}
@@ -567,5 +569,12 @@ public class JobTests : GameTest
 		Run(3);
 		Assert.Equal("MainPopup", Top);
 		Assert.False(Shows(Overlay, "newBadge"));
+		Tap("OnPlay");
+		Run(1.2f);
+		QuitToLevelList();
+		Levels[0].SendMessage("OnClick");
+		Tap("OnSetting");
+		Run(1.2f);
+		Assert.False(Popup("SettingPopup").activeSelf);
 	}
 }

@@ -89,9 +89,9 @@ public class RuleTests : GameTest
 		Assert.Equal("ClearPopup", Top);
 		Assert.False(Shows(Popup("ClearPopup"), "packClearObj0"));
 		Assert.True(Shows(Popup("ClearPopup"), "levelClearObj0"));
-		Tap("OnNext");
+		Back();
 		Run(1);
-		Assert.Equal("PackagePopup", Top);
+		Assert.Equal("LevelPopup", Top);
 		Assert.Equal(100, Coins);
 		Assert.Equal(1, Root.gameData.record.currentPackIndex);
 		Assert.Equal(0, Root.gameData.record.currentLevelIndex);
