@@ -155,7 +155,7 @@ public class AnswerWord : BMRecycler
 
 	public void ChangeTheme()
 	{
-		// Sprite names are built from the theme like InputWord's, e.g. "K_cell" and "K_a".
+		// Sprite names are built from the theme like InputWord's, e.g. "Cookie_cell" and "Cookie_a".
 		Theme.KIND kind = (Theme.KIND)Singleton<ThemeHandler>.Instance.GetThemeIndex();
 		bg.spriteName = string.Format("{0}_{1}", kind, isClearBg ? "cell_clear" : (LinkWord != null ? "cell_star" : "cell"));
 		if(!string.IsNullOrEmpty(Word))	img_word.spriteName = string.Format("{0}_{1}", kind, Word.ToLower());

@@ -1,7 +1,7 @@
 /*
  * Hands out pooled objects by prefab name. There are no prefab assets: each name the scripts ask
- * for is built here with its component (any other name gives a bare object). Abandoned objects are kept, inactive, and handed out again
- * before a new one is made.
+ * for is built here with its component (any other name gives a bare object). Abandoned objects are
+ * kept, inactive, and handed out again before a new one is made.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -10,7 +10,6 @@ public static class BMPool
 {
 	private static readonly Dictionary<GameObject, string> prefabOf = new Dictionary<GameObject, string>();
 	private static readonly Dictionary<string, Stack<GameObject>> abandoned = new Dictionary<string, Stack<GameObject>>();
-	private static readonly HashSet<GameObject> abandonedSet = new HashSet<GameObject>();
 
 	/// <summary>
 	/// Returns an active object named prefabName under parent; a reused one gets BMRecycler.Reset.
@@ -21,7 +20,6 @@ public static class BMPool
 		if(abandoned.TryGetValue(prefabName, out stack) && stack.Count > 0)
 		{
 			GameObject item = stack.Pop();
-			abandonedSet.Remove(item);
 			item.name = prefabName;
 			item.transform.SetParent(parent);
 			item.SetActive(true);
@@ -53,12 +51,12 @@ public static class BMPool
 	}
 
 	/// <summary>
-	/// Releases the object and takes it back inactive; an object already abandoned is left as it is.
+	/// Releases the object and takes it back inactive.
 	/// </summary>
 	public static void Abandon(GameObject item)
 	{
 		string prefabName;
-		if(!prefabOf.TryGetValue(item, out prefabName) || abandonedSet.Contains(item))
+		if(!prefabOf.TryGetValue(item, out prefabName))
 		{
 			return;
 		}
@@ -75,7 +73,6 @@ public static class BMPool
 			abandoned[prefabName] = new Stack<GameObject>();
 		}
 		abandoned[prefabName].Push(item);
-		abandonedSet.Add(item);
 	}
 
 	/// <summary>
@@ -85,6 +82,5 @@ public static class BMPool
 	{
 		prefabOf.Clear();
 		abandoned.Clear();
-		abandonedSet.Clear();
 	}
 }

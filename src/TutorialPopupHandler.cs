@@ -360,8 +360,15 @@ public class TutorialPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 				}
 
 				moveWordList.Add(step.answerList[step.boardIndexs[i]]);
-				if(isInit)	{ bound = GetRenderBound(step.answerList[step.boardIndexs[i]].gameObject); isInit = false; }
-				else		bound.Encapsulate(GetRenderBound(step.answerList[step.boardIndexs[i]].gameObject));
+				if(isInit)
+				{
+					bound = GetRenderBound(step.answerList[step.boardIndexs[i]].gameObject);
+					isInit = false;
+				}
+				else
+				{
+					bound.Encapsulate(GetRenderBound(step.answerList[step.boardIndexs[i]].gameObject));
+				}
 			}
 
 			// The mask covers the highlighted words with a 0.1 margin.

@@ -20,18 +20,9 @@ namespace PriveLio
 			Set(item, GetItemCount(item) + count, where);
 		}
 
-		/// <summary>
-		/// Spends count items; false, spending nothing, when there are fewer.
-		/// </summary>
-		public static bool Use(string item, int count, string where)
+		public static void Use(string item, int count, string where)
 		{
-			int have = GetItemCount(item);
-			if(have < count)
-			{
-				return false;
-			}
-			Set(item, have - count, where);
-			return true;
+			Set(item, GetItemCount(item) - count, where);
 		}
 
 		public static void Save()

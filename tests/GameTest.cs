@@ -36,7 +36,7 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		PlayerPrefs.UseFile(prefsPath);
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefsPath);
 	}
 
 	public void Dispose()

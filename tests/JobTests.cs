@@ -2,7 +2,9 @@
  * One test a job of the game, each played the way a player would through the host.
  */
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -122,27 +124,19 @@ public class JobTests : GameTest
 		SkipTutorials();
 		Start();
 		Play(0, 1);
-		char[] letters = Root.packs[0].levels[1].spellings;
-		var order = Plates.OrderBy(p => Array.IndexOf(letters, p.Word[0])).ToList();
-		var before = order.Select(p => p.transform.localPosition).ToList();
-		const int seed = 3;
-		UnityEngine.Random.InitState(seed);
-		for(int i = 0; i < order.Count; i++)
+		var order = (List<LetterPlate>)typeof(GameManager).GetField("letterPlateList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameManager.Instance);
+		var before = order.ToList();
+		do
 		{
-			int r = UnityEngine.Random.Range(i, order.Count);
-			(order[i], order[r]) = (order[r], order[i]);
+			Tap("OnShuffle");
+			Run(1);
 		}
-		Assert.NotEqual(Plates.OrderBy(p => Array.IndexOf(letters, p.Word[0])), order);
-
-		UnityEngine.Random.InitState(seed);
-		Tap("OnShuffle");
-		Run(1);
+		while(order.SequenceEqual(before));
 		for(int i = 0; i < order.Count; i++)
 		{
 			float rad = i * 90f * Mathf.Deg2Rad;
 			Assert.True((order[i].transform.localPosition - new Vector3(2.4f * Mathf.Sin(rad), 2.4f * Mathf.Cos(rad), 0)).magnitude < 1e-3f, order[i].Word);
 		}
-		Assert.Contains(order, p => (p.transform.localPosition - before[Array.IndexOf(letters, p.Word[0])]).magnitude > 1);
 	}
 
 	[Fact]

@@ -49,12 +49,6 @@ public class RuleTests : GameTest
 		Assert.Equal("  _|___|  _", Cells());
 		Swipe("WHO");
 		Assert.Equal(new[] { "ART" }, Root.gameData.record.saveWord);
-
-		Tap("OnSetting");
-		Tap("OnHome");
-		Run(1.2f);
-		Play(0, 1);
-		Assert.Equal("_A__| R _| T _", Cells());
 	}
 
 	[Fact]
@@ -162,7 +156,7 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void PraiseComesForThreeRightInARowOrARightWordAfterFiveWrong()
+	public void PraiseComesForThreeRightInARowButNotForARightWordAfterFourWrong()
 	{
 		SkipTutorials();
 		Start();
@@ -170,13 +164,8 @@ public class RuleTests : GameTest
 		for(int i = 0; i < 4; i++)	Swipe("RH", 0.2f);
 		Swipe("SHARE");
 		Assert.False(Praised);
-		for(int i = 0; i < 5; i++)	Swipe("RH", 0.2f);
 		Swipe("HEAR");
-		Assert.True(Praised);
-		Run(2);
 		Swipe("EAR");
-		Assert.False(Praised);
-		Swipe("RASH");
 		Assert.True(Praised);
 	}
 

@@ -1,11 +1,11 @@
 // Stand-in for TextMeshPro's 3D text: holds its text, colour and size, and measures its bounds from
-// the text (0.1 x fontSize wide a character, 0.2 x fontSize high), placed by the container anchor.
-// Nothing draws.
+// the text (0.1 x fontSize wide a character, 0.2 x fontSize high), centred on the text's position as
+// the Middle anchor places it. Nothing draws.
 using UnityEngine;
 
 namespace TMPro
 {
-	public enum TextContainerAnchors { TopLeft = 0, Top = 1, TopRight = 2, Left = 3, Middle = 4, Right = 5, BottomLeft = 6, Bottom = 7, BottomRight = 8, Custom = 9 }
+	public enum TextContainerAnchors { Middle }
 
 	public class TextContainer
 	{
@@ -33,10 +33,7 @@ namespace TMPro
 		public void ForceMeshUpdate()
 		{
 			float width = content.Length == 0 ? 0f : 0.1f * size * content.Length, height = content.Length == 0 ? 0f : 0.2f * size;
-			int anchor = (int)textContainer.anchorPosition;
-			Vector3 center = anchor == (int)TextContainerAnchors.Custom ? Vector3.zero
-				: new Vector3((1 - anchor % 3) * width / 2f, (anchor / 3 - 1) * height / 2f, 0f);
-			meshBounds = new Bounds(center, new Vector3(width, height, 0f));
+			meshBounds = new Bounds(Vector3.zero, new Vector3(width, height, 0f));
 			meshDirty = false;
 		}
 	}

@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { OSXPlayer, WindowsPlayer, LinuxPlayer }
 
 	public static class Application
 	{

@@ -25,10 +25,7 @@ namespace UnityEngine
 
 		public void Encapsulate(Bounds bounds) { Encapsulate(bounds.min); Encapsulate(bounds.max); }
 
-		public void Expand(float amount) => extents += new Vector3(amount, amount, amount) * 0.5f;
 		public void Expand(Vector3 amount) => extents += amount * 0.5f;
-
-		public override string ToString() => $"Center: {center}, Extents: {extents}";
 	}
 
 	public struct Rect
@@ -36,7 +33,5 @@ namespace UnityEngine
 		public float x, y, width, height;
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-
-		public override string ToString() => FormattableString.Invariant($"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})");
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		internal void Attach(GameObject gameObject) => owner = gameObject;
 
 		public T GetComponent<T>() => owner.GetComponent<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
 		public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
 	}

@@ -25,22 +25,20 @@ namespace UnityEngine
 	}
 
 	/// <summary>A picture of width x height pixels, all clear at first. SetPixels changes the readable
-	/// copy; Apply hands it to the (absent) graphics card.</summary>
+	/// copy; Apply would hand it to the graphics card, which is absent here, so it does nothing.</summary>
 	public class Texture2D : Texture
 	{
-		private Color[] pixels, uploaded;
+		private Color[] pixels;
 
 		public Texture2D(int width, int height)
 		{
 			this.width = width;
 			this.height = height;
 			pixels = new Color[width * height];
-			uploaded = new Color[width * height];
 		}
-
 
 		public Color[] GetPixels() => (Color[])pixels.Clone();
 		public void SetPixels(Color[] colors) => pixels = (Color[])colors.Clone();
-		public void Apply() => uploaded = (Color[])pixels.Clone();
+		public void Apply() { }
 	}
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
 		private readonly List<Component> components = new List<Component>();
 		private bool active = true;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -26,7 +24,6 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		internal IEnumerable<Component> Components => components;
 
 		public void SetActive(bool value)
 		{
@@ -41,8 +38,7 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-					if (required != null && GetComponent(required) == null) AddComponent(required);
+				if (GetComponent(require.m_Type0) == null) AddComponent(require.m_Type0);
 
 			var component = (Component)Activator.CreateInstance(componentType, true);
 			component.Attach(this);

@@ -26,6 +26,5 @@ namespace UnityEngine
 
 		public override bool Equals(object other) => other is Object o ? this == o : other is null && !IsAlive;
 		public override int GetHashCode() => instanceID;
-		public override string ToString() => $"{name} ({GetType().FullName})";
 	}
 }

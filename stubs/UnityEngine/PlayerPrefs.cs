@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's PlayerPrefs: saved ints and strings, kept as a JSON object in the file
 // named by the PLAYERPREFS_PATH environment variable ("playerprefs.json" in the working directory
-// when unset), or by the stub-only UseFile. Every change is written at once.
+// when unset), read again when the variable names another file. Every change is written at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,22 +10,13 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		private static string chosenPath;
 		private static string loadedPath;
 		private static Dictionary<string, object> values;
-
-		/// <summary>Switches to another file and reads it (stub only).</summary>
-		public static void UseFile(string path)
-		{
-			chosenPath = path;
-			values = null;
-		}
 
 		private static string FilePath
 		{
 			get
 			{
-				if (!string.IsNullOrEmpty(chosenPath)) return chosenPath;
 				string fromEnvironment = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH");
 				return string.IsNullOrEmpty(fromEnvironment) ? "playerprefs.json" : fromEnvironment;
 			}
@@ -54,8 +45,6 @@ namespace UnityEngine
 
 		public static void Save()
 		{
-			string directory = Path.GetDirectoryName(Path.GetFullPath(FilePath));
-			Directory.CreateDirectory(directory);
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, new JsonSerializerOptions { WriteIndented = true }));
 		}
 	}

@@ -17,11 +17,9 @@ namespace UnityEngine
 	{
 		public static T Load<T>(string path) where T : Object
 		{
-			if (!typeof(T).IsAssignableFrom(typeof(TextAsset))) return null;
 			string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-			string directory = Path.GetDirectoryName(full), stem = Path.GetFileName(full);
-			if (!Directory.Exists(directory)) return null;
-			string file = Directory.GetFiles(directory, stem + ".*").OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
+			string stem = Path.GetFileName(full);
+			string file = Directory.GetFiles(Path.GetDirectoryName(full), stem + ".*").OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
 			return file == null ? null : (T)(Object)new TextAsset(File.ReadAllText(file)) { name = stem };
 		}
 	}
