@@ -199,15 +199,13 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		// The list is reordered in place first: each index i swaps with a random index from i
 		// to the last (integer Random.Range excludes the upper bound), so every order is equally
 		// likely.
-										{
-											for(int i = 0 ; i < letterPlateList.Count ; i++)
-											{
-												LetterPlate temp = letterPlateList[i];
-												int random = Random.Range(i, letterPlateList.Count);
-												letterPlateList[i] = letterPlateList[random];
-												letterPlateList[random] = temp;
-											}
-										}
+		for(int i = 0 ; i < letterPlateList.Count ; i++)
+		{
+			LetterPlate temp = letterPlateList[i];
+			int random = Random.Range(i, letterPlateList.Count);
+			letterPlateList[i] = letterPlateList[random];
+			letterPlateList[random] = temp;
+		}
 		
 		// Angles are 360/n apart, e.g. 8 plates sit at 0, 45, 90 … 315 degrees; these tweens are
 		// built from the new order, so each plate goes to the place of its new index.
