@@ -58,7 +58,7 @@ public static class Program
 	/// Calls a button method of the top popup, or of the overlay when the popup has none of that
 	/// name; a method that takes the tapped item gets the item named ITEM, a toggle group gets INDEX.
 	/// </summary>
-	static void Tap(string method, string item)
+	internal static void Tap(string method, string item)
 	{
 		GameObject target = Scene.CurrentPopup();
 		MethodInfo info = Find(target, method);
@@ -100,7 +100,7 @@ public static class Program
 	/// Presses the first plate, enters the others in order and releases, a frame apart, the
 	/// pointer following the plates as a finger would.
 	/// </summary>
-	static void Swipe(string letters)
+	internal static void Swipe(string letters)
 	{
 		List<LetterPlate> plates = Entries<LetterPlate>();
 		List<LetterPlate> path = new List<LetterPlate>();
@@ -174,7 +174,7 @@ public static class Program
 		}
 	}
 
-	static GameObject Overlay()
+	internal static GameObject Overlay()
 	{
 		return EngineLoop.AllObjects.First(o => o.GetComponent<PlayOverlayHandler>() != null);
 	}

@@ -1,8 +1,8 @@
 /*
  * Starts the game as the host does, fresh for each test: its own PlayerPrefs file, a reset engine
  * and the game's statics as they were before any start. Then it plays as a player would: it runs
- * frames, taps the button methods of the top popup or of the overlay, swipes words on the letter
- * plates and presses back. An exception the engine caught and logged fails the test.
+ * frames, and taps buttons and swipes words through the host's own commands, and presses back. An
+ * exception the engine caught and logged fails the test.
  */
 using System;
 using System.Collections.Generic;
@@ -118,58 +118,21 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// Taps a button of the top popup, or of the overlay when the popup has none of that name. A
-	/// button that takes the tapped item gets one named arg; a toggle group gets index arg.
+	/// Taps a button as the host's tap command does.
 	/// </summary>
-	protected void Tap(string method, object arg = null)
+	protected void Tap(string method, string item = null)
 	{
-		GameObject target = Scene.CurrentPopup();
-		MethodInfo info = Method(target, method);
-		if(info == null)
-		{
-			target = Overlay;
-			info = Method(target, method);
-		}
-		Assert.True(info != null, "no button " + method);
-		Type type = info.GetParameters().Length > 0 ? info.GetParameters()[0].ParameterType : null;
-		if(type == typeof(tk2dUIItem))
-		{
-			GameObject item = new GameObject((string)arg);
-			item.transform.SetParent(target.transform);
-			arg = item.AddComponent<tk2dUIItem>();
-		}
-		else if(type == typeof(tk2dUIToggleButtonGroup))
-		{
-			tk2dUIToggleButtonGroup group = target.GetComponentInChildren<tk2dUIToggleButtonGroup>();
-			group.SelectedIndex = (int)arg;
-			arg = group;
-		}
-		target.SendMessage(method, arg);
+		Program.Tap(method, item);
 		Step();
 	}
 
-	static MethodInfo Method(GameObject target, string method)
-	{
-		return target.GetComponentsInChildren<MonoBehaviour>(true).Where(mb => mb.gameObject == target)
-			.Select(mb => mb.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).FirstOrDefault(m => m != null);
-	}
-
 	/// <summary>
-	/// Presses the plates of the word's letters, a frame apart, releases, and waits for the word's
+	/// Swipes the word's letters as the host's swipe command does, and waits for the word's
 	/// animation to end.
 	/// </summary>
 	protected void Swipe(string word, float wait = 1f)
 	{
-		List<LetterPlate> plates = Popup("PlayPopup").GetComponentsInChildren<LetterPlate>().ToList();
-		List<LetterPlate> path = new List<LetterPlate>();
-		foreach(char c in word)	path.Add(plates.First(p => !path.Contains(p) && p.Word == c.ToString()));
-		for(int i = 0; i < path.Count; i++)
-		{
-			Input.SetMousePosition(Camera.main.WorldToScreenPoint(path[i].transform.position));
-			path[i].SendMessage(i == 0 ? "OnMouseDown" : "OnMouseEnter");
-			Step();
-		}
-		path[0].SendMessage("OnMouseUp");
+		Program.Swipe(word);
 		Run(wait);
 	}
 
@@ -201,7 +164,7 @@ public abstract class GameTest : IDisposable
 	protected static Data.Root Root { get { return DataContainer<Data.Root>.Data; } }
 	protected static int Coins { get { return PriveLio.Wallet.GetItemCount("coin"); } }
 	protected static string Top { get { return Scene.CurrentPopup().name; } }
-	protected static GameObject Overlay { get { return EngineLoop.AllObjects.First(o => o.GetComponent<PlayOverlayHandler>() != null); } }
+	protected static GameObject Overlay { get { return Program.Overlay(); } }
 	protected static GameObject Popup(string name) { return Overlay.transform.Find(name).gameObject; }
 
 	/// <summary>

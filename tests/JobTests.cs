@@ -455,7 +455,7 @@ public class JobTests : GameTest
 		Play(0, 1);
 		Tap("OnSetting");
 		Tap("OnTheme");
-		Tap("ChangeTheme", 1);
+		Tap("ChangeTheme", "1");
 		Assert.Equal(1, PlayerPrefs.GetInt("THEME"));
 		Assert.All(Plates, p => Assert.Equal("Choco_plate", Part<tk2dSprite>(p.gameObject, "bg").spriteName));
 		Assert.Equal("Choco_cell", Part<tk2dSprite>(Board().AnswerWordList[0].gameObject, "bg").spriteName);
@@ -465,7 +465,7 @@ public class JobTests : GameTest
 		Assert.Equal("Choco_level_clear", Part<tk2dSprite>(Levels[0].gameObject, "bg").spriteName);
 		Tap("OnSetting");
 		Tap("OnTheme");
-		Tap("ChangeTheme", 2);
+		Tap("ChangeTheme", "2");
 		Assert.Equal(new[] { "Mint_level_clear", "Mint_level_open" }, Levels.Select(w => Part<tk2dSprite>(w.gameObject, "bg").spriteName));
 	}
 
