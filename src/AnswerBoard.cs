@@ -807,14 +807,13 @@ public class AnswerBoard : BMRecycler
         }
 
         // Tries the next unsolved cell along the current word first. If there is none, it tries
-        // the word that crosses at the current cell, then falls back to a random cell.
+        // the word that crosses at the current cell, if there is one yet, then falls back to a
+        // random cell.
         int specialIdx = FindNextSpecialPosition(this.curSpecialWordIndex, this.curSpecialWordPositionIndex + 1);
-        if(specialIdx < 0)
+        if(specialIdx < 0 && 0 <= this.curSpecialWordPositionIndex)
         {
             for(int i = 0; i < this.answerIndexLists.Count; ++i)
             {
-                // With curSpecialWordPositionIndex at -1 this indexer throws, so this branch needs
-                // a valid current position.
                 if(this.answerIndexLists[i].Contains(this.answerIndexLists[this.curSpecialWordIndex][this.curSpecialWordPositionIndex]) &&
                     i != this.curSpecialWordIndex)
                 {

@@ -170,6 +170,16 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void ButterflyStartsOnAFreeCellWhenTheWordItStartsOnIsShownFromTheStart()
+	{
+		Start();
+		Root.packs[2].levels[0].visibleanswers = "3,10,17";
+		Root.packs[2].levels[0].visiblewords = new[] { "ONE" };
+		Play(2, 0);
+		Assert.False(Assert.Single(Board().AnswerWordList, w => w.IsSpecialWord).IsShow);
+	}
+
+	[Fact]
 	public void TutorialMaskCoversTheWordsItHighlights()
 	{
 		Start();
