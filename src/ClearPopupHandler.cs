@@ -657,9 +657,9 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupA
 			var curPackData = DataContainer<Data.Root>.Data.packs[curLevel.packIndex];
 			if(AdManager.IsPossibleToShowInterstitial("YTIME"))
 			{
-				isClick = false;
 				AdManager.ShowInterstitial("YTIME", (close) =>
 				{
+					isClick = false;
 					PlaySceneHandler.PopupCloseAndShow("ClearPopup", "PackagePopup", curPackData);
 				});
 			}

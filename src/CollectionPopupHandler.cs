@@ -88,9 +88,9 @@ public class CollectionPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
         for (int i = 0; i < DataContainer<Data.Root>.Data.packBundle.bundlenames.Length; i++)
         {
+            widget = null;
             item = BMPool.GetItem("CollectionBox", contents);
-            // If the pool gives no item, widget keeps the previous box and that box gets filled
-            // again.
+            // If the pool gives no item, this bundle gets no box.
             if (item != null)
             {
                 //3 - 4.5
@@ -121,6 +121,7 @@ public class CollectionPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
             {
                 int index = DataContainer<Data.Root>.Data.packBundle.bundlenames.Length + i;
 
+                widget = null;
                 item = BMPool.GetItem("CollectionBox", contents);
                 if (item != null)
                 {

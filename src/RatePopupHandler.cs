@@ -189,8 +189,6 @@ public class RatePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         }
         else if(curState == STATE.FEEDBACK)
         {
-            BMSoundHelper.Play("btn_click");
-            
             string adid = PriveLio.Profile.ADID;
             string appVersion = PriveLio.NativeInterface.GetBundleVersion();
             string os = Application.platform.ToString();
