@@ -365,11 +365,11 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		IsStateCheck = true;
 		gameState = answerBoard.GetBoardState();
 		// Polls the board once per frame until it leaves ANIMATION, so the outcome is judged only
-		// after the word animations end.
+		// after the word animations end, on the board's own state.
 		while(gameState == GAME_STATE.ANIMATION)
 		{
-			gameState = answerBoard.GetBoardState();
 			yield return new WaitForEndOfFrame();
+			gameState = answerBoard.GetBoardState();
 		}
 		if(gameState == GAME_STATE.CLEAR)
 		{

@@ -215,10 +215,23 @@ public class JobTests : GameTest
 		Assert.Equal(new[] { 3 }, Butterfly());
 		Swipe("TEN");
 		Assert.Equal(new[] { 10 }, Butterfly());
+		// Caught while the cookie jar's coins still fly, it pays all the same.
+		Root.gameData.record.totalCookieJarCount = 5;
+		Tap("OnCookiejar");
+		Tap("OnClaim");
+		Tap("OnClose");
 		Swipe("ONE", 3);
-		Assert.Equal(105, Coins);
+		Assert.Equal(115, Coins);
 		int moved = Assert.Single(Butterfly());
 		Assert.False(Board().AnswerWordList[moved].IsShow);
+
+		// The last word catches it, and a shuffle that ends during that flight leaves the clear
+		// to come.
+		Swipe("STONE", 3);
+		Swipe("NEST", 0);
+		Tap("OnShuffle");
+		Run(8);
+		Assert.Equal("ClearPopup", Top);
 	}
 
 	int[] Butterfly()
