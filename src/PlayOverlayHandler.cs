@@ -146,10 +146,14 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay {
 
 	public static void CoinAnimation (Vector3 startPos, System.Action complete = null, int count = 3)
 	{
-		// A second call during a running animation is dropped, and its complete callback never
-		// runs.
+		// A second call during a running animation flies no coins; its complete callback runs at
+		// once.
 		if (isPlayAni) 
 		{
+			if(complete != null)
+			{
+				complete();
+			}
 			return;
 		}
 
