@@ -209,10 +209,10 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		
 		// Angles are 360/n apart, e.g. 8 plates sit at 0, 45, 90 … 315 degrees; these tweens are
 		// built from the new order, so each plate goes to the place of its new index.
-		float rad = 360f / letterPlateList.Count;
+		float angleStep = 360f / letterPlateList.Count;
 		for(int i = 0; i < letterPlateList.Count; i++)
 		{
-			float rot = i * rad;
+			float rot = i * angleStep;
 			shuffle.Insert(0.4f, letterPlateList[i].SetPositionWithAnimation(rot));
 		}
 		// ANIMATION blocks all pointer input until the sequence's OnComplete runs.
@@ -337,14 +337,14 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		mouseState = MOUSE_STATE.UP;
 		// CheckWords reads inputPlate.text, so it must run before the text is cleared, and the
 		// plate animation must run before selectedPlate is emptied.
-		bool bright = CheckWords();
-		SelectedLetterPlateAnimation(bright);
+		bool isRight = CheckWords();
+		SelectedLetterPlateAnimation(isRight);
 		selectedPlate.Clear();
 		linePosList.Clear();
 		inputPlate.text = string.Empty;
 		// Only an answer word or a bonus word starts a clear check; extra words and wrong words
 		// never do.
-		if(bright)
+		if(isRight)
 		{
 			checkClearCoroutine = CoCheckClear();
 			StartCoroutine(checkClearCoroutine);
@@ -445,13 +445,11 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			}
 		}
 
-		bool result_mm = false;
+		bool isRight = false;
 		
 		AnswerBoard.CHECK_WORD checkId = answerBoard.CheckWord(inputPlate.text);
 		
-		// default(CHECK_WORD) is the enum member with value zero; that result gets its own sound
-		// and feedback and returns false.
-		if(checkId == default(AnswerBoard.CHECK_WORD))
+		if(checkId == AnswerBoard.CHECK_WORD.MULTIPLYRIGHT)
 		{
 			BMSoundHelper.Play("multiple");
 			linerenderer.MultiplyRight();
@@ -475,7 +473,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			continuousWrong = 0;
 			linerenderer.RightLine();
 			inputBoard.Right();
-			result_mm = true;
+			isRight = true;
 		}
 		else if(checkId == AnswerBoard.CHECK_WORD.BONUS)
 		{
@@ -484,7 +482,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			praiseHandler.ReserveShow();
 			linerenderer.RightLine();
 			inputBoard.Right();
-			result_mm = true;
+			isRight = true;
 		}
 		else if(checkId == AnswerBoard.CHECK_WORD.EXTRAWORD)
 		{
@@ -528,7 +526,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			linerenderer.WrongLine();
 			inputBoard.Wrong();
 		}
-		return result_mm;
+		return isRight;
 	}
 	
 	private void UpdateSpecialWordCount(int _count)
@@ -569,7 +567,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 	}
 	
 	
-	private void SelectedLetterPlateAnimation(bool _isRignt)
+	private void SelectedLetterPlateAnimation(bool _isRight)
 	{
 		if(selectedPlate!=null)
 		{
@@ -577,7 +575,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			{
 				// Accepted words bounce the plates; anything else shrinks them back to normal
 				// size.
-				if(_isRignt)		selectedPlate[i].BounceAnimation();
+				if(_isRight)		selectedPlate[i].BounceAnimation();
 				else				selectedPlate[i].ScaleDown();
 			}
 		}
@@ -592,8 +590,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		PlateWidth = PlateHeight = (int)(chars.Length * 0.5f);
 		GameObject tempObj = null;
 		LetterPlate temp = null;
-		float rad = 360.0f / chars.Length;
-		const float radius = 2.4f;
+		float angleStep = 360.0f / chars.Length;
 		for(int i = 0; i < chars.Length; i++)
 		{
 			int x = i % PlateWidth;
@@ -606,7 +603,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			if(temp != null)
 			{
 				temp.SetInfo(chars[i].ToString());
-				float rot = rad * i;
+				float rot = angleStep * i;
 				temp.SetPosition(rot);
 			}
 			
