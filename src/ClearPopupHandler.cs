@@ -244,10 +244,10 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupA
 	{
 		// The id combines the instance id with "enter". OnLeavePopupAnimation builds the same id
 		// to complete this sequence early.
-		string sequnceId = string.Format("{0}enter", this.GetInstanceID());
+		string sequenceId = string.Format("{0}enter", this.GetInstanceID());
 		float duration = 1.0f;
 
-		var sequence = new Sequence(new SequenceParms().Id(sequnceId).OnComplete(() =>
+		var sequence = new Sequence(new SequenceParms().Id(sequenceId).OnComplete(() =>
 		{
 			isAnimation = false;
 		}));
@@ -285,7 +285,7 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupA
 
 		if(nextState == NEXTSTATE.NEXTPACK)
 		{
-			textTitle.spriteName = string.Format("text_packageclear");
+			textTitle.spriteName = "text_packageclear";
 		}
 		else
 		{
@@ -405,17 +405,17 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupA
 
 	public void OnLeavePopupAnimation(System.Action _callback)
 	{
-		string sequnceId = string.Format("{0}enter", this.GetInstanceID());
+		string sequenceId = string.Format("{0}enter", this.GetInstanceID());
 		// The enter and leave sequences tween the same targets. The enter one is completed first
 		// so its tweens stop before the leave tweens start.
-		HOTween.Complete(sequnceId);
+		HOTween.Complete(sequenceId);
 
-		sequnceId = string.Format("{0}leave", this.GetInstanceID());
+		sequenceId = string.Format("{0}leave", this.GetInstanceID());
 		float duration = 1.0f;
 
 		PlayOverlayHandler.ButtonLock = true;
 
-		var sequence = new Sequence(new SequenceParms().Id(sequnceId).OnStart(() =>
+		var sequence = new Sequence(new SequenceParms().Id(sequenceId).OnStart(() =>
 		{
 			light_l.transform.localScale = Vector3.zero;
 			light_m.transform.localScale = Vector3.zero;
@@ -676,7 +676,7 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupA
 
 			// The saved record was set to this pack and curLevel + 1 in OnEnterPopup, so it points
 			// at the level right after the one just cleared.
-			var nextLevelData = DataContainer<Data.Root>.Data.packs[nextPackIndex].levels[nextLevelIndex] as Data.Level;
+			var nextLevelData = DataContainer<Data.Root>.Data.packs[nextPackIndex].levels[nextLevelIndex];
 
 			if(AdManager.IsPossibleToShowInterstitial("YTIME"))
 			{
@@ -704,7 +704,7 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupA
 			var nextPackIndex = curLevel.packIndex;
 			var nextLevelIndex = curLevel.levelIndex + 1;
 
-			var nextLevelData = DataContainer<Data.Root>.Data.packs[nextPackIndex].levels[nextLevelIndex] as Data.Level;
+			var nextLevelData = DataContainer<Data.Root>.Data.packs[nextPackIndex].levels[nextLevelIndex];
 
 			if(AdManager.IsPossibleToShowInterstitial("YTIME"))
 			{
@@ -766,19 +766,18 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupA
 			var curPackData = DataContainer<Data.Root>.Data.packs[curLevel.packIndex];
 			PlayOverlayHandler.OnUpdateCoin(curPackData.reward, "PackReward");
 
-			var showPackData = DataContainer<Data.Root>.Data.packs[curLevel.packIndex];
 			if(AdManager.IsPossibleToShowInterstitial("YTIME"))
 			{
 				AdManager.ShowInterstitial("YTIME", (close) =>
 				{
 					isClick = false;
-					PlaySceneHandler.PopupCloseAndShow("ClearPopup", "PackagePopup", showPackData);
+					PlaySceneHandler.PopupCloseAndShow("ClearPopup", "PackagePopup", curPackData);
 				});
 			}
 			else
 			{
 				isClick = false;
-				PlaySceneHandler.PopupCloseAndShow("ClearPopup", "PackagePopup", showPackData);
+				PlaySceneHandler.PopupCloseAndShow("ClearPopup", "PackagePopup", curPackData);
 			}
 		}, 3);
 	}

@@ -3,6 +3,6 @@
  */
 public interface IUIOverlay
 {
-	void OnEnterUIOveray(object param);
-	void OnLeaveUIOveray();
+	void OnEnterUIOverlay(object param);
+	void OnLeaveUIOverlay();
 }

@@ -58,7 +58,7 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay {
 
 	}
 
-	public void OnEnterUIOveray (object param)
+	public void OnEnterUIOverlay (object param)
 	{
 		ButtonLock = false;
 		textCoin.textContainer.anchorPosition = TMPro.TextContainerAnchors.Middle;
@@ -87,7 +87,7 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay {
 		coin.localPosition = new Vector3(coin.localPosition.x, coin.localPosition.y, -3);
 	}
 
-	public void OnLeaveUIOveray ()
+	public void OnLeaveUIOverlay ()
 	{
 
 	}
@@ -157,7 +157,7 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay {
 			return;
 		}
 
-		string tweenID = string.Format("coinani");
+		string tweenID = "coinani";
 		HOTween.Complete(tweenID);
 
 		scoinGetParticle.SetActive(false);
@@ -186,7 +186,7 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay {
 			}
 		}, tempObjList));
 
-		GameObject tempStar = null;
+		GameObject tempCoin = null;
 
 		Vector3 p1 = sCam.ScreenToWorldPoint(startPos);
 
@@ -198,19 +198,19 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay {
 
 		for(int i = 0;i < count;i ++)
 		{
-			tempStar = BMPool.GetItem("coin", sCoinParent);
+			tempCoin = BMPool.GetItem("coin", sCoinParent);
 			
-			if(tempStar != null)
+			if(tempCoin != null)
 			{
-				tempStar.transform.position = new Vector3(p1.x, p1.y, -50.1f);
-				tempStar.transform.localScale = Vector3.one;
-				tempStar.transform.eulerAngles = Vector3.zero;
+				tempCoin.transform.position = new Vector3(p1.x, p1.y, -50.1f);
+				tempCoin.transform.localScale = Vector3.one;
+				tempCoin.transform.eulerAngles = Vector3.zero;
 
-				tempObjList.Add(tempStar);
+				tempObjList.Add(tempCoin);
 
 				// Coins leave 0.2 s apart after 0.5 s and fly one second each along a curve
 				// through a point up and left of the start.
-				seq.Insert((i * 0.2f) + 0.5f, HOTween.To(tempStar.transform, 1, new TweenParms().Prop("position", new PlugVector3Path(path, EaseType.EaseOutCubic, PathType.Curved))));
+				seq.Insert((i * 0.2f) + 0.5f, HOTween.To(tempCoin.transform, 1, new TweenParms().Prop("position", new PlugVector3Path(path, EaseType.EaseOutCubic, PathType.Curved))));
 			}
 		}
 

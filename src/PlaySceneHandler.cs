@@ -92,7 +92,7 @@ public class PlaySceneHandler : MonoBehaviour
 
 	private static void EnterOverlay()
 	{
-		overlay.OnEnterUIOveray(null);
+		overlay.OnEnterUIOverlay(null);
 		PlayOverlayHandler.OnUpdateUI();
 	}
 
