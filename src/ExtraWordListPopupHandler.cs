@@ -77,7 +77,7 @@ public class ExtraWordListPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
             }
 
             // Half a unit per word, so 6 words give a length of 3.
-            scrollableArea.ContentLength = 1f * extraWords.Count * 0.5f;
+            scrollableArea.ContentLength = extraWords.Count * 0.5f;
         }
     }
 

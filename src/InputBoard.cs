@@ -166,10 +166,8 @@ public class InputBoard : MonoBehaviour
 						wordList.Clear();
 					}));
 		mySequence.AppendInterval(0.3f);
-		float time = 0.5f;
 		if(isColorChange)
 		{
-			time += 0.1f;
 			mySequence.Append(HOTween.To(bg, 0.1f, new TweenParms().Prop("color", clr)));
 		}
 		else

@@ -180,7 +180,7 @@ public class MainPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupAn
         tweenID = string.Format("{0}leave", gameObject.GetInstanceID());
 
         InitColor(Color.white);
-        logo.localPosition = new Vector3(0f, 0f, 0f);
+        logo.localPosition = Vector3.zero;
         chefhat.localScale = Vector3.one;
 
         float duration = 1f;
@@ -213,8 +213,8 @@ public class MainPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupAn
 
         // Leave mirrors enter: the logo returns to y 10, the buttons sink 2 and fade, and the play
         // visuals fade to transparent over 1 s.
-        Vector3 logoLefPos = new Vector3(0f, 10f, 0f);
-        parms = new TweenParms().Prop("localPosition", logoLefPos);
+        Vector3 logoLeavePos = new Vector3(0f, 10f, 0f);
+        parms = new TweenParms().Prop("localPosition", logoLeavePos);
         sq.Insert(0f, HOTween.To(logo, duration, parms));
 
         Vector3 btnCollectionLeavePos = new Vector3(btnCollectionOriginalPos.x, btnCollectionOriginalPos.y - 2f, btnCollectionOriginalPos.z);

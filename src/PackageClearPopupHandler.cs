@@ -140,12 +140,10 @@ public class PackageClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
         // The share image keeps the screen's aspect at a fixed height of 400, so at 16:9 it is 711
         // x 400.
-        renderTextureCamera.height = (int)(400) ;
+        renderTextureCamera.height = 400;
         renderTextureCamera.width = (int)(400 * this.cam.aspect);
 
-        Texture2D texture = null;
-
-        texture = renderTextureCamera.BuildTexture2D();
+        Texture2D texture = renderTextureCamera.BuildTexture2D();
 
         // A failed capture skips the share sheet silently.
         if(texture == null)
@@ -156,11 +154,11 @@ public class PackageClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         BMTool.ConvertToNonTransparent(texture);
 
         string caption = "Certificate from WordCookies Cross";
-        string patissiserTitle = patissier.text;
+        string patissierTitle = patissier.text;
         // Periods are stripped so the share message doesn't end up with a stray "." inside the
         // sentence.
-        patissiserTitle = patissiserTitle.Replace(".", string.Empty);
-        string message = string.Format("Congratulation for your {0} completion! \n #WordcookiesCross", patissiserTitle);
+        patissierTitle = patissierTitle.Replace(".", string.Empty);
+        string message = string.Format("Congratulation for your {0} completion! \n #WordcookiesCross", patissierTitle);
 
         NativeInterface.ShowShare(caption, message, texture, OnCloseShare);
     }

@@ -204,35 +204,35 @@ public class PlayPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupAn
         {
             return;
         }
-        // The settings popup hands back { title, popup to close }; only "HOME" and "QUIT" lead
+        // The settings popup hands back { button name, popup to close }; only "HOME" and "QUIT" lead
         // anywhere, and anything else leaves play as it is.
         Scene.ShowPopup("SettingPopup", Scene.CurrentPopup().name, (data) =>
         {
             object[] param_array = data as object[];
-            string title = string.Empty;
-            string next = string.Empty;
+            string buttonName = string.Empty;
+            string closePopup = string.Empty;
 
             if (param_array != null)
             {
                 if(param_array[0] != null)
                 {
-                    title = param_array[0] as string;
+                    buttonName = param_array[0] as string;
                 }
 
                 if (param_array[1] != null)
                 {
-                    next = param_array[1] as string; 
+                    closePopup = param_array[1] as string; 
                 }
 
                 string requestPopup = string.Empty;
                 object requestParam = null;
-                if(!string.IsNullOrEmpty(title))
+                if(!string.IsNullOrEmpty(buttonName))
                 {
-                    if(title.Equals("HOME"))
+                    if(buttonName.Equals("HOME"))
                     {
                         requestPopup = "MainPopup";
                     }
-                    else if(title.Equals("QUIT"))
+                    else if(buttonName.Equals("QUIT"))
                     {
                         requestPopup = "LevelPopup";
                         // QUIT goes back to the level list for the pack of the level being played.
@@ -240,9 +240,9 @@ public class PlayPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd, IPopupAn
                     }
                 }
 
-                if(!string.IsNullOrEmpty(next) && !string.IsNullOrEmpty(requestPopup))
+                if(!string.IsNullOrEmpty(closePopup) && !string.IsNullOrEmpty(requestPopup))
                 {
-                    PlaySceneHandler.PopupCloseWithAnimationAndShow(next, requestPopup, requestParam);
+                    PlaySceneHandler.PopupCloseWithAnimationAndShow(closePopup, requestPopup, requestParam);
                 }
             }            
         });

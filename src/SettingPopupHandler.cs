@@ -131,7 +131,7 @@ public class SettingPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         {
             // Logs the name of the player's current pack, the last one once every pack is cleared,
             // when notifications are turned off.
-            DWATTHelper.logEvent("NOTI_OFF", new object[] { DataContainer<Data.Root>.Data.packs[Mathf.Min(((ContextHolder<Data.SaveData.Record>)DataContainer<Data.Root>.Data.gameData).record.currentPackIndex, DataContainer<Data.Root>.Data.packs.Length - 1)].name });
+            DWATTHelper.logEvent("NOTI_OFF", new object[] { DataContainer<Data.Root>.Data.packs[Mathf.Min(DataContainer<Data.Root>.Data.gameData.record.currentPackIndex, DataContainer<Data.Root>.Data.packs.Length - 1)].name });
             LocalPushNotification.RemoveAllPush();
         }
     }
@@ -200,8 +200,7 @@ public class SettingPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         renderTextureCamera.height = 400;
         renderTextureCamera.width = (int)(400 * cam.aspect);
 
-        Texture2D imageData = null;
-        imageData = renderTextureCamera.BuildTexture2D();
+        Texture2D imageData = renderTextureCamera.BuildTexture2D();
             
                 
         if(imageData == null)

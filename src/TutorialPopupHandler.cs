@@ -552,8 +552,6 @@ public class TutorialPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
 	private void Tutorial_2(object param)
 	{
-		object[] datas = param as object[];
-
 		tutorialStep.Clear();
 		
 		TutorialStep tStep = new TutorialStep();
