@@ -1,5 +1,5 @@
 /*
- * The rules the jobs rest on, related cases grouped.
+ * The rules the play tests rest on, related cases grouped.
  */
 using System.Linq;
 using UnityEngine;

@@ -4,8 +4,8 @@ using UnityEngine;
 
 public class tk2dUIMask : Renderer
 {
-	public Vector2 size = new Vector2(1f, 1f);
-	private Vector2 builtSize = new Vector2(1f, 1f);
+	public Vector2 size = Vector2.one;
+	private Vector2 builtSize = Vector2.one;
 
 	public void Build() => builtSize = size;
 

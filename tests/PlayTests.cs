@@ -1,5 +1,5 @@
 /*
- * One test a job of the game, each played the way a player would through the host.
+ * One test for each thing the game does, each played the way a player would through the host.
  */
 using System;
 using System.Collections.Generic;
@@ -8,10 +8,10 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class JobTests : GameTest
+public class PlayTests : GameTest
 {
 	[Fact]
-	public void Job01_StartShowsCoinsUpdateNoticeOnceAndDailyRewardWhenDue()
+	public void StartShowsCoinsUpdateNoticeOnceAndDailyRewardWhenDue()
 	{
 		Start(notices: true);
 		Assert.True(Popup("MainPopup").activeSelf);
@@ -33,7 +33,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job02_MainScreenPlaysSavedLevelOpensCollectionContactAndQuit()
+	public void MainScreenPlaysSavedLevelOpensCollectionContactAndQuit()
 	{
 		SkipTutorials();
 		Start();
@@ -57,7 +57,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job03_SwipedWordsAreGradedPraisedAndSaved()
+	public void SwipedWordsAreGradedPraisedAndSaved()
 	{
 		SkipTutorials();
 		Start();
@@ -88,7 +88,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job04_ClearingLevelsMovesProgressPlaysOnAndPaysThePackReward()
+	public void ClearingLevelsMovesProgressPlaysOnAndPaysThePackReward()
 	{
 		SkipTutorials();
 		Start();
@@ -119,7 +119,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job05_ShuffleMovesEachLetterToThePlaceOfItsNewOrder()
+	public void ShuffleMovesEachLetterToThePlaceOfItsNewOrder()
 	{
 		SkipTutorials();
 		Start();
@@ -140,7 +140,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job06_HintCostsFiftyCoinsIsSavedAndOpensTheStoreWhenShort()
+	public void HintCostsFiftyCoinsIsSavedAndOpensTheStoreWhenShort()
 	{
 		SkipTutorials();
 		Start();
@@ -162,7 +162,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job07_ExtraWordsFillTheCookieJarWhichPaysOnClaim()
+	public void ExtraWordsFillTheCookieJarWhichPaysOnClaim()
 	{
 		Start();
 		Play(0, 1);
@@ -205,7 +205,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job08_ButterflyMovesAsWordsAreFoundAndPaysFiveCoins()
+	public void ButterflyMovesAsWordsAreFoundAndPaysFiveCoins()
 	{
 		Start();
 		Play(2, 0);
@@ -240,7 +240,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job09_BonusWordPraisesAndHintsItsLinkedCells()
+	public void BonusWordPraisesAndHintsItsLinkedCells()
 	{
 		SkipTutorials();
 		Start();
@@ -254,7 +254,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job10_TutorialsRunOnceAndAcceptOnlyTheirWord()
+	public void TutorialsRunOnceAndAcceptOnlyTheirWord()
 	{
 		Start();
 		Play(0, 0);
@@ -297,7 +297,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_LevelListMarksLevelsPlaysOpenOnesAndAsksForARatingOnce()
+	public void LevelListMarksLevelsPlaysOpenOnesAndAsksForARatingOnce()
 	{
 		SkipTutorials();
 		Start();
@@ -329,7 +329,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job12_PackListCelebratesANewlyClearedBundleOnce()
+	public void PackListCelebratesANewlyClearedBundleOnce()
 	{
 		Start();
 		Play(3, 1);
@@ -366,7 +366,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job13_CollectionShowsBundlesInRowsOfThreeWithTheClearedCount()
+	public void CollectionShowsBundlesInRowsOfThreeWithTheClearedCount()
 	{
 		Start();
 		Progress(2, 0);
@@ -384,7 +384,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job14_DailyRewardPaysEachNewDayWithACoinFlight()
+	public void DailyRewardPaysEachNewDayWithACoinFlight()
 	{
 		Start(notices: true);
 		Assert.Equal(1f, Part<tk2dSprite>(Popup("DailyRewardPopup"), "icon_coins0").color.a);
@@ -406,7 +406,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job15_SettingsSaveSoundAndOfferNotificationsGuidesShareRateHomeAndQuit()
+	public void SettingsSaveSoundAndOfferNotificationsGuidesShareRateHomeAndQuit()
 	{
 		SkipTutorials();
 		Start();
@@ -461,7 +461,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job16_ThemeIsSavedAndRethemesLettersBoardAndLevelList()
+	public void ThemeIsSavedAndRethemesLettersBoardAndLevelList()
 	{
 		SkipTutorials();
 		Start();
@@ -483,7 +483,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job17_StoreAsksBillingWhichAnswersUnpaidAndUnlocks()
+	public void StoreAsksBillingWhichAnswersUnpaidAndUnlocks()
 	{
 		Start();
 		Tap("OnStore");
@@ -509,7 +509,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job18_RateDialogLeadsToTheStoreOrToFeedbackAndLogsTheAnswer()
+	public void RateDialogLeadsToTheStoreOrToFeedbackAndLogsTheAnswer()
 	{
 		SkipTutorials();
 		Start();
@@ -534,7 +534,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job19_QuitDialogNamesTheBundleAndEndsTheGame()
+	public void QuitDialogNamesTheBundleAndEndsTheGame()
 	{
 		Start();
 		Back();
@@ -550,7 +550,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job20_OverlayButtonsLockWhenTheyMustAndTheThemeBadgeGoesOnceSeen()
+	public void OverlayButtonsLockWhenTheyMustAndTheThemeBadgeGoesOnceSeen()
 	{
 		Start();
 		Assert.True(Shows(Overlay, "newBadge"));
